@@ -1,0 +1,4 @@
+namespace qualelia.CaptureCAM
+{
+    public delegate void CamViewRibbonEditValueChanged(ICamViewRibbonItem sender, object value);
+}

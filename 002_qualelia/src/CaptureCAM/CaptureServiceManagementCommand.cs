@@ -1,0 +1,8 @@
+namespace qualelia.CaptureCAM
+{
+    public enum CaptureServiceManagementCommand
+    {
+        Start,
+        Stop
+    }
+}

@@ -1,0 +1,7 @@
+namespace qualelia.CaptureCAM
+{
+    public enum ConverterFourCC
+    {
+        NV12 = 0
+    }
+}
