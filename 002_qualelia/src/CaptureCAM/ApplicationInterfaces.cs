@@ -232,7 +232,7 @@ namespace qualelia.CaptureCAM
     /// <summary>
     /// <c>IInfraRedCalculator</c> converts between infrared signal values and degrees celsius
     /// </summary>
-    public interface IInfraRedCalculator
+    public partial interface IInfraRedCalculator
 	{
 		/// <summary>
 		/// Converts a temperature in degrees celsius to the matching infrared signal value; the

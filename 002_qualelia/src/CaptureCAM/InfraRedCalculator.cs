@@ -1,6 +1,6 @@
 namespace qualelia.CaptureCAM
 {
-    public interface IInfraRedCalculator
+    public partial interface IInfraRedCalculator
     {
         short[] GetKelvinArray(byte[] rawArray, int width, int height);
 

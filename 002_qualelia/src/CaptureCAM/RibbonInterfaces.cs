@@ -14,32 +14,6 @@ namespace qualelia.CaptureCAM
         bool IsChecked { get; }
     }
     /// <summary>
-    /// <c>ICamViewRibbonButtonProps</c> is an interface to implement to create standard ribbon buttons
-    /// </summary>
-    public interface ICamViewRibbonButtonProps
-    {
-        /// <summary>
-        /// Caption shown on the button.
-        /// </summary>
-        string Caption { get; }
-        /// <summary>
-        /// Resource name used to localize the caption.
-        /// </summary>
-        string CaptionResource { get; }
-        /// <summary>
-        /// The state the button has when it is created.
-        /// </summary>
-        CamviewButtonState State { get; }
-        Image Image { get; }
-        /// <summary>
-        /// Selects which kind of ribbon item is created from these props.
-        /// </summary>
-        CamviewRibbonButtonType Type { get; }
-        bool IsVisible { get; set; }
-        bool IsEnabled { get; set; }
-    }
-
-    /// <summary>
     /// <c>ICamViewRibbonTrackbarProps</c> is an interface to implement to create trackbar controls
     /// </summary>    
     public interface ICamViewRibbonTrackbarProps : ICamViewRibbonButtonProps
