@@ -540,10 +540,11 @@ namespace qualelia.CaptureCAM.HMI
 		{
 			lock (formlock)
 			{
-				if (statusForm != null)
+				if (statusForm != null && statusForm.IsHandleCreated)
 				{
-					// With the form present, the list is changed on the form's thread because it
-					// is data-bound; BeginInvoke avoids blocking while formlock is held.
+					// With the form's window present, the list is changed on the form's thread because it
+					// is data-bound; BeginInvoke avoids blocking while formlock is held. A form that was
+					// never shown has no window to invoke on.
 					statusForm.BeginInvoke(new Action<BindingList<HMICameraInfo>, HMICameraInfo>(
 						(lst, inf) => { lst.Add(inf); }), ds, cam);
 				}
