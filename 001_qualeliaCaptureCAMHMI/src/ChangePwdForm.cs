@@ -35,6 +35,7 @@ namespace qualelia.CaptureCAM.HMI
             AcceptButton = btnOk;
             CancelButton = btnCancel;
             btnOk.Click += (s, e) => Confirm();
+            Shown += (s, e) => (FirstPassword ? txtNew : txtCurrent).Focus();
         }
 
         /// <summary>

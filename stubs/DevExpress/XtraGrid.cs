@@ -465,7 +465,8 @@ namespace DevExpress.XtraGrid.Views.Grid
             var value = GetValue(rows[order[e.RowIndex]], column);
             var editFormat = (column.ColumnEdit as RepositoryItemTextEdit)?.DisplayFormat;
             var format = editFormat != null && editFormat.FormatType != FormatType.None ? editFormat : column.DisplayFormat;
-            e.Value = table.IsCurrentCellInEditMode && table.CurrentCell.RowIndex == e.RowIndex ? value : format.Format(value);
+            bool editing = table.IsCurrentCellInEditMode && table.CurrentCell.RowIndex == e.RowIndex && table.CurrentCell.ColumnIndex == e.ColumnIndex;
+            e.Value = editing ? value : format.Format(value);
         }
 
         private void OnCellValuePushed(object sender, DataGridViewCellValueEventArgs e)

@@ -222,7 +222,7 @@ namespace qualelia.CaptureCAM.HMI.ViewModel
         /// <summary>
         /// The PNG of the camera's capture area.
         /// </summary>
-        public byte[] Capture(HMICameraInfo camera)
+        private byte[] Capture(HMICameraInfo camera)
         {
             var area = camera.ActualCaptureArea;
             using (var bitmap = new Bitmap(area.Width, area.Height))
