@@ -157,6 +157,7 @@ namespace qualelia.CaptureCAM.HMI.PDA
             /// </summary>
             private void Send(NetworkStream stream)
             {
+                bool failed = false;
                 lock (stats)
                 {
                     if (pending != null && !pending.IsCompleted)
@@ -177,9 +178,12 @@ namespace qualelia.CaptureCAM.HMI.PDA
                     }
                     catch (Exception ex) when (ex is IOException || ex is ObjectDisposedException)
                     {
-                        Close();
+                        failed = true;
                     }
                 }
+                // Closing takes the list's lock, which GetConnStats holds while it takes this one.
+                if (failed)
+                    Close();
             }
 
             public void Close()

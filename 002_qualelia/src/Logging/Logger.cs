@@ -10,8 +10,6 @@ namespace qualelia.Logging
     /// </summary>
     public abstract class Logger
     {
-        private readonly object writeLock = new object();
-
         public Level Level { get; set; }
 
         /// <summary>
@@ -41,14 +39,13 @@ namespace qualelia.Logging
 
         internal void Log(LogEntry entry)
         {
-            if (entry.Type < (int)Level)
-                return;
-            lock (writeLock)
-            {
+            if (entry.Type >= (int)Level)
                 Write(entry);
-            }
         }
 
+        /// <summary>
+        /// Called from any thread; each logger guards its own output.
+        /// </summary>
         protected abstract void Write(LogEntry entry);
 
         protected string Format(LogEntry entry)

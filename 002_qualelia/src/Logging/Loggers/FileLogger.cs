@@ -10,6 +10,7 @@ namespace qualelia.Logging.Loggers
     /// </summary>
     public class FileLogger : Logger
     {
+        private readonly object writeLock = new object();
         private readonly string path;
         private StreamWriter writer;
         private Timer flushTimer;
@@ -42,7 +43,7 @@ namespace qualelia.Logging.Loggers
             flushTimer?.Dispose();
             flushTimer = null;
             Flush();
-            lock (this)
+            lock (writeLock)
             {
                 writer?.Dispose();
                 writer = null;
@@ -51,7 +52,7 @@ namespace qualelia.Logging.Loggers
 
         protected override void Write(LogEntry entry)
         {
-            lock (this)
+            lock (writeLock)
             {
                 if (writer == null)
                     return;
@@ -69,7 +70,7 @@ namespace qualelia.Logging.Loggers
 
         private void Flush()
         {
-            lock (this)
+            lock (writeLock)
             {
                 FlushLocked();
             }
