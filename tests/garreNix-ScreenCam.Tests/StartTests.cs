@@ -127,7 +127,11 @@ namespace garreNix_ScreenCam.Tests
                 var label = app.Find<LabelControl>("lbServiceStatus");
                 WaitUntil(() => app.Invoke(() => label.Text) == "Waiting", "the service waits");
 
+                // While the UI thread is busy, posting returns at once and the update waits for it.
+                app.BeginInvoke(() => Thread.Sleep(1000));
+                var posting = System.Diagnostics.Stopwatch.StartNew();
                 StatusContext.SendUpdateMgrStatus(ManagerStatus.Recording, true);
+                Assert.True(posting.ElapsedMilliseconds < 500);
                 WaitUntil(() => app.Invoke(() => label.Text) == "Recording", "the posted status is shown");
                 Assert.False(app.Invoke(() => app.Find<SimpleButton>("btnStart").Enabled));
 
