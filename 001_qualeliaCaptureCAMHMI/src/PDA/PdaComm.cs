@@ -119,14 +119,11 @@ namespace qualelia.CaptureCAM.HMI.PDA
                 try
                 {
                     var stream = client.GetStream();
-                    var line = new List<byte>();
-                    int b;
-                    while ((b = stream.ReadByte()) >= 0 && b != '\n')
-                        line.Add((byte)b);
-                    if (b < 0)
+                    var line = CHMICamManager.ReadLine(stream);
+                    if (line == null)
                         return;
                     int period;
-                    if (!int.TryParse(Encoding.ASCII.GetString(line.ToArray()).Trim(), out period) || period <= 0)
+                    if (!int.TryParse(line.Trim(), out period) || period <= 0)
                         period = DefaultSamplePeriod;
                     stats.SamplePeriod = period;
                     lock (owner.sync)

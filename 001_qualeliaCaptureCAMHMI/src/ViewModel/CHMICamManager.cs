@@ -323,7 +323,12 @@ namespace qualelia.CaptureCAM.HMI.ViewModel
             channel.Closed = true;
             channel.Listener.Stop();
             channel.Client?.Close();
-            camera.Status = Properties.Resources.Stopped;
+            EndRecording(camera, Properties.Resources.Stopped);
+        }
+
+        private static void EndRecording(HMICameraInfo camera, string status)
+        {
+            camera.Status = status;
             camera.Active = false;
             camera.DestinationHost = "";
             camera.ActLoad = 0;
@@ -361,7 +366,7 @@ namespace qualelia.CaptureCAM.HMI.ViewModel
         private bool Authenticate(TcpClient client, NetworkStream stream)
         {
             client.ReceiveTimeout = 10000;
-            if (ReadLine(stream) == adminPassword)
+            if ((ReadLine(stream) ?? "") == adminPassword)
                 return true;
             var denied = Encoding.ASCII.GetBytes("DENIED\n");
             stream.Write(denied, 0, denied.Length);
@@ -446,25 +451,23 @@ namespace qualelia.CaptureCAM.HMI.ViewModel
                 {
                     channel.Client = null;
                     if (!channel.Closed)
-                    {
-                        camera.Active = false;
-                        camera.Status = Properties.Resources.Waiting;
-                        camera.DestinationHost = "";
-                        camera.ActLoad = 0;
-                    }
+                        EndRecording(camera, Properties.Resources.Waiting);
                 }
                 qualeliaLogger.LogFormat(Level.Info, "{0}: recording ended", camera.CameraName);
                 UpdateRecordingStatus(true);
             }
         }
 
-        private static string ReadLine(NetworkStream stream)
+        /// <summary>
+        /// One line without its line end; null when the stream ends before a newline.
+        /// </summary>
+        internal static string ReadLine(NetworkStream stream)
         {
             var line = new List<byte>();
             int b;
             while ((b = stream.ReadByte()) >= 0 && b != '\n')
                 line.Add((byte)b);
-            return Encoding.UTF8.GetString(line.ToArray()).TrimEnd('\r');
+            return b < 0 ? null : Encoding.UTF8.GetString(line.ToArray()).TrimEnd('\r');
         }
 
         private class CameraChannel
