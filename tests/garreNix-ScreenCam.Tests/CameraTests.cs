@@ -126,7 +126,7 @@ namespace garreNix_ScreenCam.Tests
         }
 
         [Fact]
-        public void StopAndStartFollowTheServiceAndStartSavesThePort()
+        public void StopAndStartFollowTheServiceAndStartSavesThePortAndOpensTheAppliedDataPorts()
         {
             using (var app = StartWithCameras(true, new HMICameraInfo { CameraIndex = 0, CameraName = "A", DataPort = dataPort }))
             {
@@ -142,6 +142,7 @@ namespace garreNix_ScreenCam.Tests
                 int newPort = FreePort();
                 app.Invoke(() =>
                 {
+                    app.Context.GetCameras()[0].DataPort = FreePort(); // edited in the grid, not applied
                     app.Find<SpinEdit>("numPortNr").Value = newPort;
                     start.PerformClick();
                 });
@@ -150,8 +151,9 @@ namespace garreNix_ScreenCam.Tests
                 using (var client = new TcpClient("127.0.0.1", newPort))
                 {
                     WriteLine(client.GetStream(), "");
-                    Assert.StartsWith("0\tA\t", ReadLine(client.GetStream()));
+                    Assert.Equal("0\tA\t" + dataPort, string.Join("\t", ReadLine(client.GetStream()).Split('\t').Take(3)));
                 }
+                new TcpClient("127.0.0.1", dataPort).Close();
             }
         }
 

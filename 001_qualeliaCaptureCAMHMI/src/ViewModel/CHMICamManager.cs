@@ -42,6 +42,8 @@ namespace qualelia.CaptureCAM.HMI.ViewModel
         private readonly object sync = new object();
         private readonly Dictionary<int, CameraChannel> channels = new Dictionary<int, CameraChannel>();
         private List<HMICameraInfo> applied = new List<HMICameraInfo>();
+        // The data port of each camera's last Apply; the grid edits the cameras themselves.
+        private readonly Dictionary<int, int> appliedPorts = new Dictionary<int, int>();
         private TcpListener serviceListener;
         private volatile string adminPassword = "";
         private CopyPixelOperation rasterOperation = CopyPixelOperation.SourceCopy;
@@ -90,6 +92,7 @@ namespace qualelia.CaptureCAM.HMI.ViewModel
                 {
                     camera.IsApplied = true;
                     camera.Dirty = false;
+                    appliedPorts[camera.CameraIndex] = camera.DataPort;
                     CameraChannel channel;
                     if (channels.TryGetValue(camera.CameraIndex, out channel) && channel.Port != camera.DataPort)
                         CloseChannel(camera);
@@ -139,6 +142,7 @@ namespace qualelia.CaptureCAM.HMI.ViewModel
                 {
                     camera.IsApplied = true;
                     camera.Dirty = false;
+                    appliedPorts[camera.CameraIndex] = camera.DataPort;
                     if (IsStarted)
                         TryOpenChannel(camera);
                     add(Cameras, camera);
@@ -308,8 +312,8 @@ namespace qualelia.CaptureCAM.HMI.ViewModel
 
         private void OpenChannel(HMICameraInfo camera)
         {
-            var channel = new CameraChannel { Camera = camera, Port = camera.DataPort };
-            channel.Listener = StartListener(camera.DataPort, client => ServeCamera(channel, client));
+            var channel = new CameraChannel { Camera = camera, Port = appliedPorts[camera.CameraIndex] };
+            channel.Listener = StartListener(channel.Port, client => ServeCamera(channel, client));
             channels[camera.CameraIndex] = channel;
             camera.Status = Properties.Resources.Waiting;
         }
@@ -390,7 +394,7 @@ namespace qualelia.CaptureCAM.HMI.ViewModel
                         {
                             var area = camera.ActualCaptureArea;
                             list.AppendFormat("{0}\t{1}\t{2}\t{3}\t{4}\t{5}\n", camera.CameraIndex, camera.CameraName,
-                                channels.ContainsKey(camera.CameraIndex) ? channels[camera.CameraIndex].Port : camera.DataPort,
+                                appliedPorts[camera.CameraIndex],
                                 area.Width, area.Height, camera.Framerate);
                         }
                     }
