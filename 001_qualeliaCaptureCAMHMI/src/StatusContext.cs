@@ -570,9 +570,9 @@ namespace qualelia.CaptureCAM.HMI
 		public void ExitApplication()
 		{
 			pdaManager.Stop();
-			// The stop runs asynchronously, so ExitThread can proceed without waiting for the
-			// managers to shut down. pdaManager.Stop is also called again inside the worker.
-			StopManagers(true, true);
+			// The stop runs on this thread, so the managers are shut down before ExitThread closes
+			// the logging and the process ends. pdaManager.Stop is also called again inside it.
+			StopManagers(true, false);
 			ExitThread();
 		}
 
