@@ -300,7 +300,7 @@ namespace qualelia.evriZa
                     }
                 }
                 else //normal scalar property
-                    SafeWriteElementString(xmlOut, prop.Name, prop.Value as string);
+                    SafeWriteElementString(xmlOut, prop.Name, Convert.ToString(prop.Value, CultureInfo.InvariantCulture));
             }
         }
 
@@ -610,7 +610,8 @@ namespace qualelia.evriZa
 
             try
             {
-                RegistryKey iblKey32 = OpenRegistryKey("Software\\qualelia\\qualeliaLogic", false);
+                // using closes the key even when reading the version info below throws.
+                using (RegistryKey iblKey32 = OpenRegistryKey("Software\\qualelia\\qualeliaLogic", false))
                 if (iblKey32 != null)
                 {
                     string path = iblKey32.GetValue("Path") as string;
