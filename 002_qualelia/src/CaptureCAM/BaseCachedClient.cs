@@ -147,7 +147,7 @@ namespace qualelia.CaptureCAM
             catch (Exception e)
             {
                 qualeliaLogger.Log(e, "BaseCachedClient BuildFactory");
-                Factory = null;
+                CloseFactory();
                 return false;
             }
         }

@@ -105,6 +105,7 @@ namespace qualelia.CaptureCAM {
                         }
                     }
                 }
+                IsParsedSuccess = true;
             } catch (Exception ex) {
                 // On failure the server is still returned, with empty addresses and
                 // IsParsedSuccess false. Callers must check that flag.

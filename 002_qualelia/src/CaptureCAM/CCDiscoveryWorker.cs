@@ -127,6 +127,7 @@ namespace qualelia.CaptureCAM {
                 udpServiceLocator.Dispose();
                 udpServiceLocator = null;
             }
+            evCancel.Dispose();
             qualeliaLogger.DebugFormat("CCDiscoveryWorker UdpSearch is disposed RETURNING");
         }
 
@@ -139,7 +140,7 @@ namespace qualelia.CaptureCAM {
         /// <returns>True if asynchronous operation was started succesfully</returns>
         public bool SearchCaptureCamServersAsync() {
             // Atomically claims the discovering flag, so only one async search can run at a time.
-            // The flag is cleared in SearchCaptureCamServersFinished.
+            // The flag is cleared in SearchCaptureCamServersFinished, or at once if starting throws.
             if (Interlocked.CompareExchange(ref bIsUdpDiscovering, 1, 0) == 0) {
                 qualeliaLogger.DebugFormat("CCDiscoveryWorker SearchCaptureCamServersAsync start");
 
@@ -172,9 +173,10 @@ namespace qualelia.CaptureCAM {
                           cts.Token);
                 } catch (Exception ex) {
                     qualeliaLogger.Log(ex, "CCDiscoveryClient SearchCaptureCamServersAsync");
+                    // No finished callback will come, so the claim is released here.
+                    bIsUdpDiscovering = 0;
+                    return false;
                 }
-                // Returns true even if starting threw. In that case the flag stays 1 until a
-                // finished callback clears it.
                 return true;               
             }
             return false; //previous asynchronous operation was still running
@@ -201,7 +203,8 @@ namespace qualelia.CaptureCAM {
         /// <param name="servers">prviously serached CCwDs</param>
         public void GetUdpServers(out string error, out List<CCDiscoverdServer> servers) {
 
-            // Returns the live list reference, not a copy. ServiceDiscovered may add to it later.
+            // Returns the list reference, not a copy. ServiceDiscovered replaces the list rather than
+            // adding to it, so a list handed out here or by Subscribe never changes afterwards.
             lock (asyncUdpStateObject) {
                 error = errorUdpMsg;
                 servers = ccUdpServers;
@@ -235,6 +238,9 @@ namespace qualelia.CaptureCAM {
                 servers = ccUdpServers;
                 return;
             }
+            // The state lock is taken first, in the order ServiceDiscovered takes both locks
+            // (InvokeSubscribers locks subscriberLock inside it), so the two cannot deadlock.
+            lock (asyncUdpStateObject)
             lock (subscriberLock) {
                 if (subscribers == null) {
                     servers = ccUdpServers;
@@ -250,10 +256,8 @@ namespace qualelia.CaptureCAM {
                 // Taking the snapshot and registering under the state lock means no server found
                 // in between is missed or reported twice. ServiceDiscovered adds and notifies
                 // under that same lock.
-                lock (asyncUdpStateObject) {
-                    servers = ccUdpServers;
-                    subscribers.Add(handler);
-                }
+                servers = ccUdpServers;
+                subscribers.Add(handler);
             }
         }
 
@@ -428,7 +432,7 @@ namespace qualelia.CaptureCAM {
                             delegate (CCDiscoverdServer foundSrv) {
                                 return string.Compare(foundSrv.HostName, server.HostName, true) != 0;
                             })) {
-                            ccUdpServers.Add(server);
+                            ccUdpServers = new List<CCDiscoverdServer>(ccUdpServers) { server };
                             // Notification happens while asyncUdpStateObject is held, which keeps
                             // it in step with Subscribe's snapshot.
                             InvokeSubscribers(server, HandlerInvokeType.Discovered);

@@ -388,7 +388,7 @@ namespace qualelia.CaptureCAM
             CameraStatus rhs = new CameraStatus();
             rhs.Id = this.Id;
             rhs.Name = this.Name;
-            rhs.Tags = new List<String>(this.Tags);
+            rhs.Tags = this.Tags == null ? null : new List<String>(this.Tags);
             rhs.Format = this.Format;
             rhs.ActualBitRate = this.ActualBitRate;
             rhs.ActualFps = this.ActualFps;

@@ -391,7 +391,7 @@ namespace qualelia.CaptureCAM
             {
                 foreach (CCUser user in users)
                 {
-                    if (user == null || user.IsAdmin)
+                    if (user == null || (bExcludeAdmin && user.IsAdmin))
                         continue;
                     AddOrRemoveUser(user, false, true);
                 }

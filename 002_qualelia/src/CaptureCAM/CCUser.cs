@@ -1073,7 +1073,7 @@ namespace qualelia.CaptureCAM
             if (org != null)
             {
                 rightAppliesTo = org.rightAppliesTo;
-                listOfAllowedCameras = org.listOfAllowedCameras;
+                listOfAllowedCameras = org.listOfAllowedCameras == null ? null : new List<string>(org.listOfAllowedCameras);
                 rightId = org.rightId;
             }
         }

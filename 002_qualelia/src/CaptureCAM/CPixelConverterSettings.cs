@@ -116,6 +116,16 @@ namespace qualelia.CaptureCAM
                 return false;
             if (ColorPositionList != other.ColorPositionList)
                 return false;
+            if (TargetFourCC != other.TargetFourCC || SetScaleInEncodedFrame != other.SetScaleInEncodedFrame)
+                return false;
+            if (Gradients.Count != other.Gradients.Count)
+                return false;
+            for (int i = 0; i < Gradients.Count; i++)
+            {
+                if (Gradients[i].RawCode != other.Gradients[i].RawCode || Gradients[i].Band0 != other.Gradients[i].Band0
+                    || Gradients[i].Band1 != other.Gradients[i].Band1 || Gradients[i].Band2 != other.Gradients[i].Band2)
+                    return false;
+            }
             return true;
         }
 

@@ -61,7 +61,9 @@ namespace qualelia.CaptureCAM
                 if (factory != null && factory.IsDisposed)
                 {
                     qualeliaLogger.Log(Level.Warning, "BaseCachedClient factory is disposed");
-                    factoryCache.Remove(id);
+                    cache.Remove(factory);
+                    if (cache.Count == 0)
+                        factoryCache.Remove(id);
                     return null;
                 }
             }

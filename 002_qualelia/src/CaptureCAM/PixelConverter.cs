@@ -193,7 +193,7 @@ namespace qualelia.CaptureCAM
             int maxcode = gradients[gradients.Count - 1].RawCode;
 
 
-            tablesize = maxcode - minCode;
+            tablesize = maxcode - minCode + 1;
             if (tablesize <=0)
                 return;
             

@@ -681,7 +681,8 @@ namespace qualelia.Capture.MachineVision
         
         public void SetCodec(Codec value)
         {
-            if (value == Codec.HEVC)
+            // The property Codec hides the enum's simple name here, so the enum is named in full.
+            if (value == qualelia.Capture.Encoders.Codec.HEVC)
                 Codec = MVCodec.HEVC;
             else
                 Codec = MVCodec.H264;
