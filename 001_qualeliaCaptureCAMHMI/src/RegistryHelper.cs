@@ -20,6 +20,10 @@ namespace qualelia.CaptureCAM.HMI
         public const int DefaultPdaPortNr = 9691;
         public const int DefaultFramerate = 5;
         private const string CamerasKey = KeyPath + @"\Cameras";
+        // Mono's registry is not safe for several threads at once: a read on the UI thread could
+        // miss the service port while a pool thread saved the cameras. Each access to the
+        // program's own key takes this lock.
+        private static readonly object sync = new object();
 
         public static string GetPassword()
         {
@@ -76,6 +80,7 @@ namespace qualelia.CaptureCAM.HMI
         /// </summary>
         public static bool IsFirstRun()
         {
+            lock (sync)
             using (var key = Registry.CurrentUser.OpenSubKey(CamerasKey))
             {
                 return key == null;
@@ -84,20 +89,23 @@ namespace qualelia.CaptureCAM.HMI
 
         public static void SaveToRegistry(List<HMICameraInfo> cameras)
         {
-            Registry.CurrentUser.DeleteSubKeyTree(CamerasKey, false);
-            using (var key = Registry.CurrentUser.CreateSubKey(CamerasKey))
+            lock (sync)
             {
-                foreach (var camera in cameras)
+                Registry.CurrentUser.DeleteSubKeyTree(CamerasKey, false);
+                using (var key = Registry.CurrentUser.CreateSubKey(CamerasKey))
                 {
-                    using (var camKey = key.CreateSubKey(camera.CameraIndex.ToString()))
+                    foreach (var camera in cameras)
                     {
-                        camKey.SetValue("Name", camera.CameraName ?? "");
-                        camKey.SetValue("DataPort", camera.DataPort);
-                        camKey.SetValue("CaptureX", camera.CaptureArea.X);
-                        camKey.SetValue("CaptureY", camera.CaptureArea.Y);
-                        camKey.SetValue("CaptureWidth", camera.CaptureArea.Width);
-                        camKey.SetValue("CaptureHeight", camera.CaptureArea.Height);
-                        camKey.SetValue("Framerate", camera.Framerate);
+                        using (var camKey = key.CreateSubKey(camera.CameraIndex.ToString()))
+                        {
+                            camKey.SetValue("Name", camera.CameraName ?? "");
+                            camKey.SetValue("DataPort", camera.DataPort);
+                            camKey.SetValue("CaptureX", camera.CaptureArea.X);
+                            camKey.SetValue("CaptureY", camera.CaptureArea.Y);
+                            camKey.SetValue("CaptureWidth", camera.CaptureArea.Width);
+                            camKey.SetValue("CaptureHeight", camera.CaptureArea.Height);
+                            camKey.SetValue("Framerate", camera.Framerate);
+                        }
                     }
                 }
             }
@@ -106,6 +114,7 @@ namespace qualelia.CaptureCAM.HMI
         public static void LoadFromRegistry(out List<HMICameraInfo> cameras)
         {
             cameras = new List<HMICameraInfo>();
+            lock (sync)
             using (var key = Registry.CurrentUser.OpenSubKey(CamerasKey))
             {
                 if (key == null)
@@ -174,6 +183,7 @@ namespace qualelia.CaptureCAM.HMI
 
         private static T GetValue<T>(string name, T defaultValue)
         {
+            lock (sync)
             using (var key = Registry.CurrentUser.OpenSubKey(KeyPath))
             {
                 object value = key?.GetValue(name);
@@ -183,6 +193,7 @@ namespace qualelia.CaptureCAM.HMI
 
         private static void SetValue(string name, object value)
         {
+            lock (sync)
             using (var key = Registry.CurrentUser.CreateSubKey(KeyPath))
             {
                 key.SetValue(name, value);
