@@ -450,22 +450,22 @@ namespace qualelia.CaptureCAM.HMI
             // an outer suppression stays in force.
             bIgnoreCheckChanged = true;
 
-            // Get the read only status
-            bool bReadOnly = SecurityMode == HmiSecurityMode.Configurable;
+            // Whether the settings may be edited
+            bool bConfigurable = SecurityMode == HmiSecurityMode.Configurable;
             
             // Update the controls
-            numPortNr.Enabled = bReadOnly;
-            numPdaPort.Enabled = bReadOnly;
-            btnAdd.Enabled = bReadOnly;
-            btnRemove.Enabled = bReadOnly;
-            btnApply.Enabled = bReadOnly;
-            btnPdaApply.Enabled = bReadOnly;
-            ckAutoStart.Enabled = bReadOnly;
-            ckDisableAero.Enabled = bReadOnly;
-            ckAvoidFlickering.Enabled = bReadOnly;
-            ckEnablePda.Enabled = bReadOnly;
+            numPortNr.Enabled = bConfigurable;
+            numPdaPort.Enabled = bConfigurable;
+            btnAdd.Enabled = bConfigurable;
+            btnRemove.Enabled = bConfigurable;
+            btnApply.Enabled = bConfigurable;
+            btnPdaApply.Enabled = bConfigurable;
+            ckAutoStart.Enabled = bConfigurable;
+            ckDisableAero.Enabled = bConfigurable;
+            ckAvoidFlickering.Enabled = bConfigurable;
+            ckEnablePda.Enabled = bConfigurable;
             
-            viewCameras.OptionsBehavior.ReadOnly = !bReadOnly;
+            viewCameras.OptionsBehavior.ReadOnly = !bConfigurable;
 
             // Update the radio buttons on the security tab
             rbConfigurable.Checked = SecurityMode == HmiSecurityMode.Configurable;

@@ -611,10 +611,10 @@ namespace qualelia.evriZa
             try
             {
                 // using closes the key even when reading the version info below throws.
-                using (RegistryKey iblKey32 = OpenRegistryKey("Software\\qualelia\\qualeliaLogic", false))
-                if (iblKey32 != null)
+                using (RegistryKey logicKey = OpenRegistryKey("Software\\qualelia\\qualeliaLogic", false))
+                if (logicKey != null)
                 {
-                    string path = iblKey32.GetValue("Path") as string;
+                    string path = logicKey.GetValue("Path") as string;
                     if (path != null && Directory.Exists(path))
                     {
                         path = Path.Combine(path, "qualeliaLogicServerUi.exe");
@@ -627,7 +627,7 @@ namespace qualelia.evriZa
                             writer.WriteEndElement();
                         }
                     }
-                    iblKey32.Close();
+                    logicKey.Close();
                 }
             }
             catch (System.Exception)
@@ -641,20 +641,20 @@ namespace qualelia.evriZa
                 // key.
                 for (int i = 0; i < 2; ++i)
                 {
-                    RegistryKey ifKey64 = null;
+                    RegistryKey classesRootKey = null;
                     if (i == 0)
-                        ifKey64 = Registry.ClassesRoot;
+                        classesRootKey = Registry.ClassesRoot;
                     else if (Environment.Is64BitOperatingSystem)
-                        ifKey64 = RegistryKey.OpenBaseKey(RegistryHive.ClassesRoot, RegistryView.Registry64);
+                        classesRootKey = RegistryKey.OpenBaseKey(RegistryHive.ClassesRoot, RegistryView.Registry64);
                     else
                         break;
 
-                    RegistryKey iipdaKey = ifKey64.OpenSubKey("CLSID\\{98AE4E1A-BA50-4325-AF7F-B491CADD4F0A}\\InprocServer32", false);
-                    if (iipdaKey != null)
+                    RegistryKey inprocServerKey = classesRootKey.OpenSubKey("CLSID\\{98AE4E1A-BA50-4325-AF7F-B491CADD4F0A}\\InprocServer32", false);
+                    if (inprocServerKey != null)
                     {
                         // The empty value name reads the key's default value, which holds the DLL
                         // path.
-                        string path = iipdaKey.GetValue("") as string;
+                        string path = inprocServerKey.GetValue("") as string;
                         if (path != null && File.Exists(path))
                         {
                             FileVersionInfo fvi = FileVersionInfo.GetVersionInfo(path);
@@ -666,10 +666,10 @@ namespace qualelia.evriZa
                                 writer.WriteEndElement();
                             }
                         }
-                        iipdaKey.Close();
+                        inprocServerKey.Close();
                     }
                     if (i != 0)
-                        ifKey64.Close();
+                        classesRootKey.Close();
                 }
             }
             catch (System.Exception)

@@ -136,16 +136,16 @@ namespace qualelia.CaptureCAM
         {
             if (baseKey != null)
             {
-                Microsoft.Win32.RegistryKey sk1 = null;
+                Microsoft.Win32.RegistryKey milKey = null;
                 try
                 {
-                    sk1 = baseKey.OpenSubKey(@"SOFTWARE\Matrox\Matrox Imaging Library");
-                    if (sk1 != null) // "checking null for clarity
+                    milKey = baseKey.OpenSubKey(@"SOFTWARE\Matrox\Matrox Imaging Library");
+                    if (milKey != null) // "checking null for clarity
                     {
-                        _revision = (string)sk1.GetValue("Revision");
+                        _revision = (string)milKey.GetValue("Revision");
                         if (string.IsNullOrEmpty(_revision))
                             throw new Exception("MIL not installed");
-                        _directory = (string)sk1.GetValue("Directory");
+                        _directory = (string)milKey.GetValue("Directory");
                         return true;
                     }
                 }
@@ -157,8 +157,8 @@ namespace qualelia.CaptureCAM
                 }
                 finally
                 {
-                    if (sk1 != null) // "checking null for clarity
-                        sk1.Close();
+                    if (milKey != null) // "checking null for clarity
+                        milKey.Close();
                 }
             }
             _revision = null;

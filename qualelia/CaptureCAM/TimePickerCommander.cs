@@ -31,7 +31,7 @@ namespace qualelia.CaptureCAM
         }
 
         [DllImport("user32.dll", EntryPoint = "keybd_event")]
-        static extern void keybd_event(byte bVk, byte bScan, int dwFlagsm, int dwExtraInfo = 0);
+        static extern void keybd_event(byte bVk, byte bScan, int dwFlags, int dwExtraInfo = 0);
 
         public void SendKeyboardEvent(int vKey)
         {
