@@ -507,10 +507,9 @@ namespace qualelia.CaptureCAM.HMI
 					break;
 				}
 			}
-			var newcam = Properties.Resources.ScreenCam;
 			// The new camera's display number is the current count plus one, so after a removal it
 			// can repeat an existing name; the data port is still unique.
-			return manager.AddCamera(string.Format(newcam, cameras.Count + 1), mportnr);
+			return manager.AddCamera(string.Format(Properties.Resources.ScreenCam, cameras.Count + 1), mportnr);
 		}
 
 		public void ApplyCameras()
@@ -615,7 +614,7 @@ namespace qualelia.CaptureCAM.HMI
 
 		private void UpdateNotifyIcon(string text, Icon icon)
 		{
-			notifyIcon.Text = "garreNix-ScreenCam: " + text;
+			notifyIcon.Text = AppName + ": " + text;
 			notifyIcon.Icon = icon;
 		}
 
@@ -654,8 +653,7 @@ namespace qualelia.CaptureCAM.HMI
 			// Packs the status into bits 16 and up and the refresh flag into bit 0, so the window
 			// thread can unpack both from one lParam. Example: Recording with refresh gives
 			// (status << 16) | 1; the low 16 bits other than bit 0 stay zero.
-			int mgrStatus = ((int)status << 16) | (bRefresh ? 1 : 0);
-			IntPtr lparam = new IntPtr(mgrStatus);
+			IntPtr lparam = new IntPtr(((int)status << 16) | (bRefresh ? 1 : 0));
 			// PostMessage returns at once, so manager events raised on worker threads hand the
 			// update to the thread that owns the message window instead of touching tray or form
 			// controls directly.

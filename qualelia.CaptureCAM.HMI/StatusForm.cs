@@ -60,11 +60,11 @@ namespace qualelia.CaptureCAM.HMI
         /// <summary>
         /// Normal fonts for a camera cell grid.
         /// </summary>
-        private static Font NormalCellFont = new Font("Tahoma", (float)8.25);
-        private static Font NormalDirtyCellFont = new Font("Tahoma", (float)8.25, FontStyle.Italic);
-        private static Font RecordingCellFont = new Font("Tahoma", (float)8.25, FontStyle.Bold);
-        private static Font RecordingDirtyCellFont = new Font("Tahoma", (float)8.25, FontStyle.Bold | FontStyle.Italic);
-        private static Font NotAppliedCellFont = new Font("Tahoma", (float)7.5, FontStyle.Italic);
+        private static Font NormalCellFont = new Font("Tahoma", 8.25f);
+        private static Font NormalDirtyCellFont = new Font("Tahoma", 8.25f, FontStyle.Italic);
+        private static Font RecordingCellFont = new Font("Tahoma", 8.25f, FontStyle.Bold);
+        private static Font RecordingDirtyCellFont = new Font("Tahoma", 8.25f, FontStyle.Bold | FontStyle.Italic);
+        private static Font NotAppliedCellFont = new Font("Tahoma", 7.5f, FontStyle.Italic);
 
         /// <summary>
         /// layout item height for avoid flickering options.
@@ -314,7 +314,7 @@ namespace qualelia.CaptureCAM.HMI
                 Properties.Resources.img_error
             };
             
-            Text = string.Format("{0} v{1}", "garreNix-ScreenCam", CHMICamInfo.GetVersionString());
+            Text = string.Format("{0} v{1}", StatusContext.AppName, CHMICamInfo.GetVersionString());
 
             parent = context;
 
@@ -492,7 +492,7 @@ namespace qualelia.CaptureCAM.HMI
             }
 
             // The user name is fixed to the admin account, so only the password is checked.
-            using (LoginForm dlg = new LoginForm("garreNix-ScreenCam", qualelia.CaptureCAM.ApplicationToLogIn.Server))
+            using (LoginForm dlg = new LoginForm(StatusContext.AppName, qualelia.CaptureCAM.ApplicationToLogIn.Server))
             {
                 dlg.StartPosition = FormStartPosition.CenterScreen;
                 dlg.ShowSavePassword = false;
@@ -565,7 +565,7 @@ namespace qualelia.CaptureCAM.HMI
             if (InvokeRequired)
             {
                 // Invoke blocks the calling thread until the UI thread has applied the status.
-                Invoke(new Action<ManagerStatus>(UpdateStatus), new object[] { status });
+                Invoke(new Action<ManagerStatus>(UpdateStatus), status);
             }
             else
             {

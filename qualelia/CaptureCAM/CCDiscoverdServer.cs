@@ -54,7 +54,6 @@ namespace qualelia.CaptureCAM {
                 return;
             }
             try {
-                string namemachine = Environment.MachineName;
                 string fullName = host;
 
                 // Only the part before the first dot is kept. For example, "cam01.corp.local"
@@ -64,7 +63,7 @@ namespace qualelia.CaptureCAM {
                     host = host.Substring(0, idx);
                 }
                 // this namecheck works only for real localhost machines, because namesolution will alway fail locally here
-                if (string.Compare(namemachine, host, StringComparison.OrdinalIgnoreCase) == 0) {
+                if (string.Compare(Environment.MachineName, host, StringComparison.OrdinalIgnoreCase) == 0) {
                     HostName = "localhost";
                     IpAddressV4 = "127.0.0.1";
                     IsParsedSuccess = true;
@@ -79,7 +78,7 @@ namespace qualelia.CaptureCAM {
                     var bytes = remoteAddress.GetAddressBytes();
                     if (bytes.Length == 4) {
                         ipv4set = true;
-                        ipv4 = string.Format("{0}.{1}.{2}.{3}", (int)bytes[0], (int)bytes[1], (int)bytes[2], (int)bytes[3]);
+                        ipv4 = string.Format("{0}.{1}.{2}.{3}", bytes[0], bytes[1], bytes[2], bytes[3]);
                     }
                 }
                 // DNS is queried only when the sender gave no IPv4 address. In that case IPv6 is

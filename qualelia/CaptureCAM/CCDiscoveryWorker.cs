@@ -64,7 +64,7 @@ namespace qualelia.CaptureCAM {
 
             public string VersionNr {
                 get {
-                    return string.Format("{0}.{1}.{2}.{3}", ((uint)(softwareVersion >> 24 & CCDiscoveryWorker.SoftwareVersionMask)), ((uint)(softwareVersion >> 16 & CCDiscoveryWorker.SoftwareVersionMask)), ((uint)(softwareVersion >> 8 & CCDiscoveryWorker.SoftwareVersionMask)), ((uint)(softwareVersion & CCDiscoveryWorker.SoftwareVersionMask)));
+                    return string.Format("{0}.{1}.{2}.{3}", softwareVersion >> 24 & CCDiscoveryWorker.SoftwareVersionMask, softwareVersion >> 16 & CCDiscoveryWorker.SoftwareVersionMask, softwareVersion >> 8 & CCDiscoveryWorker.SoftwareVersionMask, softwareVersion & CCDiscoveryWorker.SoftwareVersionMask);
                 }
             }
 

@@ -106,7 +106,7 @@ namespace qualelia.CaptureCAM
             };
             if (Environment.Is64BitOperatingSystem) //try 64 first
                 views = new Microsoft.Win32.RegistryView[] { Microsoft.Win32.RegistryView.Registry64, Microsoft.Win32.RegistryView.Registry32 };
-            string revisionString = ((int)CurrentSupportedMilVersion).ToString();
+            string revisionString = CurrentSupportedMilVersion.ToString();
             for (int i = 0; i < views.Length; ++i)
             {
                 Microsoft.Win32.RegistryKey nativeKey = null;
